@@ -50,11 +50,11 @@ namespace RobotSimulator
             Logger.Debug("FileVersion = " + ver_file);
             if (ver_file <= ver_cur)
             {
-                foreach (string eidi in new string[] {"BASE","J1","J2","J3","J4","J5","J6","TOOL"})
+                foreach (string name in new string[] {"BASE","J1","J2","J3","J4","J5","J6","TOOL"})
                 {
-                    if (obj.HasMesh(eidi))
+                    if (obj.HasMesh(name))
                     {
-                        this.CadModels[eidi] = obj.GetMesh(eidi);
+                        this.CadModels[name] = obj.GetMesh(name);
                     }
                 }
             }
