@@ -97,8 +97,7 @@ namespace RobotSimulator
             {
                 node.SetMatrix("J" + (i + 1), this.RobotModel.ForwardCAD(q,i));
             }
-            var m = this.RobotModel.Forward(q);
-            node.SetMatrix("TOOL_COORD", m);
+            node.SetMatrix("TOOL_COORD", this.RobotModel.Forward(q));
             node.SetMatrix("TOOL", this.RobotModel.ForwardCAD(q));
         }
     }
